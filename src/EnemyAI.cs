@@ -1,0 +1,182 @@
+using UnityEngine;
+using System.Collections;
+
+public class EnemyAI : MonoBehaviour {
+	
+	[Header("Player Info")] 
+	public GameObject Player;
+	private Transform Player_T;
+
+	public GameObject MuzzleFlash;
+	public Transform MuzzleParent;
+	public AudioClip ShootSound;
+	
+	[Header("Enemy Info")]
+	public float Distance;
+	public float Health;
+	public float Damage;
+	public float Range;
+	
+	
+	private Animator Enemy;
+	public Animator BloodHit;
+	public bool isWalking;
+	public Transform[] Waypoint;
+	public Transform Current;
+	
+	private bool isDead;
+	public bool Spotted;
+	private bool walkHit , isShooting;
+	public int count;
+	
+	void Awake () 
+	{
+		Player_T = Player.transform;
+		Enemy =  gameObject.GetComponent<Animator>();
+	}
+
+	void Start () 
+	{
+		if(isWalking)
+		{
+			Enemy.SetBool("isRunning", true);
+		}
+	
+	}
+
+	void Update () 
+	{
+		Distance = Vector3.Distance (Player_T.position, transform.position);
+		
+		if ( Health <= 0 && !isDead )
+		{
+			Enemy.SetTrigger("isDead");
+			isDead = true;
+			Destroy(gameObject.GetComponent<Rigidbody>());
+			Destroy (gameObject.GetComponent<CapsuleCollider>());
+			Destroy (this);
+		}
+		if(isWalking)
+		{
+			Enemy.SetBool("isRunning",true);
+
+		}
+		if((isWalking) && !walkHit)
+		{
+			Debug.Log("False");
+			transform.LookAt (Waypoint[count].position);
+		}
+
+		//****AI NAVICATION CODE*****////
+		
+		if (!isDead) 
+		{
+			if(Distance > Range)
+			{
+				Spotted = false;
+				Enemy.SetBool("inRange", false);
+				StopAllCoroutines();
+				 Debug.Log("coooo");
+
+			}
+			else if(Distance < Range)
+			{
+				Spotted = true;
+				Debug.Log("No COOO");
+			}
+			
+			if(Spotted){
+				Debug.Log("Chalo");
+
+				transform.LookAt (Player_T.position);
+				Enemy.SetBool("inRange", true);
+
+				if(!isShooting)
+				{
+				StartCoroutine(GenerateMuzzle());
+				StartCoroutine(AwareEnemies());
+				}
+			}
+		}
+		Current = Waypoint[count];
+		
+		
+	}
+	
+	
+	void OnTriggerEnter(Collider col)
+	{
+		if(col.gameObject.tag == "Destination")
+		{
+			isWalking = false;
+			Enemy.SetBool("isWalk",false);
+			Enemy.SetBool("isRunning",false);
+			Debug.Log("Pohacnh gya");
+		}
+		else if(col.gameObject.tag == "Waypoint")
+		{
+			if(count == Waypoint.Length - 1)
+			{
+				count = 0;
+			}
+			else
+			{
+				count = count + 1;
+			}
+		}
+	}
+	
+	void OnCollisionEnter(Collision col)
+	{
+		if(col.gameObject.tag == "Vehicle")
+		{
+			Enemy.SetBool("isHit", true);
+			Health = 0;
+			StartCoroutine(ResetTrigger());
+		}
+		
+	}
+	
+	
+	
+	
+	IEnumerator GenerateMuzzle () 
+	{
+		isShooting = true;
+		
+		while(isShooting && !isDead)
+		{
+			Quaternion rot = MuzzleParent.rotation;
+			Vector3 pos = MuzzleParent.position;
+			Debug.Log("blaaah");
+			GameObject _flash = (GameObject)Instantiate(MuzzleFlash, pos , rot);
+			yield return new WaitForSeconds(1f);
+			
+		}
+	}
+	
+	IEnumerator AwareEnemies()
+	{
+		yield return new WaitForSeconds(0.5f);
+		
+		GameObject[] Enemies = GameObject.FindGameObjectsWithTag("Enemy");
+		foreach (GameObject x in Enemies) 
+		{
+			x.GetComponent<EnemyAI> ().Spotted = true;
+		}
+		
+	}
+	
+	IEnumerator ResetTrigger ()
+	{
+		yield return new WaitForSeconds(0.5f);
+		Enemy.SetBool("isHit", false);
+		Enemy.SetBool("isWalkHit",false);
+		
+		
+		yield return new WaitForSeconds(1.5f);
+		Spotted = true;
+	}
+	
+	
+}
