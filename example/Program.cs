@@ -32,9 +32,6 @@ public static class Example {
 	// press NAME | key NAME | touch A[, B] | hit A, B | wait SECONDS
 	public static void Do (string line) {
 		var words = line.Trim ().Split (' ', 2);
-		var args = words.Length < 2 ? new string[0] : words[1].Split (',').Select (a => a.Trim ()).ToArray ();
-		var a = args.Length > 0 ? GameObject.Find (args[0]) : null;
-		var b = args.Length > 1 ? GameObject.Find (args[1]) : dog;
 		switch (words[0]) {
 		case "press":
 			var button = Engine.objects.Where (g => g.name == words[1] && g.activeInHierarchy).Select (g => g.GetComponent<Button> ()).FirstOrDefault (x => x != null);
@@ -48,6 +45,9 @@ public static class Example {
 			break;
 		case "touch":
 		case "hit":
+			var args = words.Length < 2 ? new string[0] : words[1].Split (',').Select (x => x.Trim ()).ToArray ();
+			var a = args.Length > 0 ? GameObject.Find (args[0]) : null;
+			var b = args.Length > 1 ? GameObject.Find (args[1]) : dog;
 			if (a == null || b == null) { Console.WriteLine ("no such object"); break; }
 			if (words[0] == "hit") a.SendMessage ("OnCollisionEnter", new Collision { gameObject = b });
 			else a.SendMessage ("OnTriggerEnter", b.GetComponent<Collider> ());

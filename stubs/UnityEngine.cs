@@ -27,18 +27,15 @@ namespace UnityEngine {
 		public static void Frame (double seconds) {
 			Time.deltaTime = (float)(seconds * Time.timeScale);
 			clock += seconds * Time.timeScale;
-			foreach (var m in Scripts ()) if (!m.awoken) { m.awoken = true; m.Call ("Awake"); }
-			foreach (var m in Scripts ()) if (!m.started && m.enabled && m.Live) {
+			var scripts = objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components.OfType<MonoBehaviour> ()).ToList ();
+			foreach (var m in scripts) if (!m.awoken && m.Live) { m.awoken = true; m.Call ("Awake"); }
+			foreach (var m in scripts) if (!m.started && m.enabled && m.Live) {
 				m.started = true;
 				if (m.Call ("Start") is IEnumerator e) m.StartCoroutine (e);
 			}
-			foreach (var m in Scripts ()) if (m.started && m.enabled && m.Live) m.Call ("Update");
-			foreach (var m in Scripts ()) if (m.Live) m.Tick ();
+			foreach (var m in scripts) if (m.started && m.enabled && m.Live) m.Call ("Update");
+			foreach (var m in scripts) if (m.Live) m.Tick ();
 			if (pending >= 0) Load (pending);
-		}
-
-		static List<MonoBehaviour> Scripts () {
-			return objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components.OfType<MonoBehaviour> ()).ToList ();
 		}
 	}
 
@@ -263,7 +260,8 @@ namespace UnityEngine {
 			foreach (var box in Engine.objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components.OfType<BoxCollider> ())) {
 				if (!box.enabled) continue;
 				float[] o = { origin.x, origin.y, origin.z }, d = { direction.x, direction.y, direction.z };
-				float[] c = { box.transform.position.x, box.transform.position.y, box.transform.position.z }, s = { box.size.x, box.size.y, box.size.z };
+				var at = box.transform.position;
+				float[] c = { at.x, at.y, at.z }, s = { box.size.x, box.size.y, box.size.z };
 				float enter = 0, exit = float.MaxValue;
 				bool inside = true;
 				for (int i = 0; i < 3; i++) {
