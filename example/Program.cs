@@ -31,7 +31,7 @@ public static class Example {
 
 	// press NAME | key NAME | touch A[, B] | hit A, B | wait SECONDS
 	public static void Do (string line) {
-		var words = line.Trim ().Split (' ', 2);
+		var words = (line.Trim () + " ").Split (' ', 2).Select (w => w.Trim ()).ToArray ();
 		switch (words[0]) {
 		case "press":
 			var button = Engine.objects.Where (g => g.name == words[1] && g.activeInHierarchy).Select (g => g.GetComponent<Button> ()).FirstOrDefault (x => x != null);
@@ -39,13 +39,14 @@ public static class Example {
 			else button.Press ();
 			break;
 		case "key":
-			Engine.keys.Add (Enum.Parse<KeyCode> (words[1]));
+			if (!Enum.TryParse (words[1], out KeyCode key)) { Console.WriteLine ("no key " + words[1]); break; }
+			Engine.keys.Add (key);
 			Engine.Frame (0);
 			Engine.keys.Clear ();
 			break;
 		case "touch":
 		case "hit":
-			var args = words.Length < 2 ? new string[0] : words[1].Split (',').Select (x => x.Trim ()).ToArray ();
+			var args = words[1].Split (',').Select (x => x.Trim ()).ToArray ();
 			var a = args.Length > 0 ? GameObject.Find (args[0]) : null;
 			var b = args.Length > 1 ? GameObject.Find (args[1]) : dog;
 			if (a == null || b == null) { Console.WriteLine ("no such object"); break; }
@@ -53,7 +54,8 @@ public static class Example {
 			else a.SendMessage ("OnTriggerEnter", b.GetComponent<Collider> ());
 			break;
 		case "wait":
-			for (int i = (int)Math.Round (double.Parse (words[1]) / 0.02); i > 0; i--) Engine.Frame (0.02);
+			if (!double.TryParse (words[1], out double seconds)) Console.WriteLine ("no time " + words[1]);
+			for (int i = (int)Math.Round (seconds / 0.02); i > 0; i--) Engine.Frame (0.02);
 			break;
 		default:
 			Console.WriteLine ("commands: press NAME, key NAME, touch A[, B], hit A, B, wait SECONDS");

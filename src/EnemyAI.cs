@@ -76,6 +76,7 @@ public class EnemyAI : MonoBehaviour {
 				Spotted = false;
 				Enemy.SetBool("inRange", false);
 				StopAllCoroutines();
+				isShooting = false;
 				 Debug.Log("coooo");
 
 			}
@@ -162,7 +163,8 @@ public class EnemyAI : MonoBehaviour {
 		GameObject[] Enemies = GameObject.FindGameObjectsWithTag("Enemy");
 		foreach (GameObject x in Enemies) 
 		{
-			x.GetComponent<EnemyAI> ().Spotted = true;
+			EnemyAI ai = x.GetComponent<EnemyAI> ();
+			if (ai != null) ai.Spotted = true;
 		}
 		
 	}

@@ -65,6 +65,8 @@ public class GameTests {
 		Do ("press Help", "press Play", "press MoreFun");
 		Assert.True (Shown ("HelpScreen") && Said ("ad: banner hidden"));
 		Assert.False (Said ("open:"));
+		Do ("key Esc", "wait soon");
+		Assert.True (Said ("no key Esc") && Said ("no time soon"));
 		Do ("press Back", "key Escape", "press Play");
 		Assert.True (Shown ("ExitDialog") && Said ("ad: banner shown"));
 		Assert.Equal (0, Application.loadedLevel);
@@ -245,7 +247,9 @@ public class GameTests {
 	[Fact]
 	public void J14_ArmedEnemyShootsInRangeFollowsWaypointsAndDies () {
 		Launch ();
-		Do ("press Play", "press Level4", "press Start", "wait 2.1");
+		Do ("press Play", "press Level4", "press Start");
+		new GameObject ("Dead enemy") { tag = "Enemy" };
+		Do ("wait 2.1");
 		var enemy = Get ("Enemy");
 		var ai = enemy.GetComponent<EnemyAI> ();
 		Assert.True (ai.Spotted);
@@ -256,6 +260,9 @@ public class GameTests {
 		Assert.False (ai.Spotted);
 		Assert.Equal (3, Engine.objects.Count (g => g.name == "MuzzleFlash(Clone)"));
 		Assert.Equal ("Waypoint2", ai.Current.gameObject.name);
+		Example.dog.transform.position = new Vector3 (0, 0, -30);
+		Do ("wait 0.1");
+		Assert.Equal (4, Engine.objects.Count (g => g.name == "MuzzleFlash(Clone)"));
 		Do ("touch Enemy, Waypoint2", "touch Enemy, Destination");
 		Assert.Equal ("Waypoint1", ai.Current.gameObject.name);
 		Assert.False (ai.isWalking);
