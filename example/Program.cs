@@ -31,7 +31,7 @@ public static class Example {
 
 	// press NAME | key NAME | touch A[, B] | hit A, B | wait SECONDS
 	public static void Do (string line) {
-		var words = (line.Trim () + " ").Split (' ', 2).Select (w => w.Trim ()).ToArray ();
+		var words = (line.Trim () + " ").Split (' ', 2, StringSplitOptions.TrimEntries);
 		switch (words[0]) {
 		case "press":
 			var button = Engine.objects.Where (g => g.name == words[1] && g.activeInHierarchy).Select (g => g.GetComponent<Button> ()).FirstOrDefault (x => x != null);
@@ -46,8 +46,8 @@ public static class Example {
 			break;
 		case "touch":
 		case "hit":
-			var args = words[1].Split (',').Select (x => x.Trim ()).ToArray ();
-			var a = args.Length > 0 ? GameObject.Find (args[0]) : null;
+			var args = words[1].Split (',', StringSplitOptions.TrimEntries);
+			var a = GameObject.Find (args[0]);
 			var b = args.Length > 1 ? GameObject.Find (args[1]) : dog;
 			if (a == null || b == null) { Console.WriteLine ("no such object"); break; }
 			if (words[0] == "hit") a.SendMessage ("OnCollisionEnter", new Collision { gameObject = b });
