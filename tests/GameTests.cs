@@ -34,7 +34,7 @@ public class GameTests {
 	static string Text (string name) { return Get (name).GetComponent<Text> ().text; }
 
 	[Fact]
-	public void J1_FirstLaunchStoresTheDefaultsOnce () {
+	public void FirstLaunchStoresTheDefaultsOnce () {
 		Launch ("");
 		Assert.Equal (new[] { "isFirstTime=1", "sms_unlock_remove_ads=0", "Rate_us=0", "rating_dialog=0", "trackcounter=1" }, File.ReadAllLines ("playerprefs.txt"));
 		Launch ("isFirstTime=1\ntrackcounter=3\n");
@@ -42,7 +42,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J2_MenuOpensWithAdsAndAsksForARatingFromTheSecondVisit () {
+	public void MenuOpensWithAdsAndAsksForARatingFromTheSecondVisit () {
 		Launch ();
 		Assert.True (Said ("ad: sequence 0") && Said ("ad: banner shown"));
 		Assert.False (Shown ("RateUs") || Shown ("HelpScreen") || Shown ("ExitDialog"));
@@ -60,7 +60,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J3_MenuButtonsWorkOnlyWithNoDialogUp () {
+	public void MenuButtonsWorkOnlyWithNoDialogUp () {
 		Launch ();
 		Do ("press Help", "press Play", "press MoreFun");
 		Assert.True (Shown ("HelpScreen") && Said ("ad: banner hidden"));
@@ -92,7 +92,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J4_OnlyAPaidPurchaseRemovesTheAds () {
+	public void OnlyAPaidPurchaseRemovesTheAds () {
 		Launch ();
 		Do ("press RemoveAds", "press Restore");
 		Assert.True (Said ("remove_ads not paid") && Said ("store: restore asked"));
@@ -115,7 +115,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J5_OnlyOpenLevelsStart () {
+	public void OnlyOpenLevelsStart () {
 		Launch ("isFirstTime=1\ntrackcounter=2\nRate_us=1\n");
 		Do ("press Play", "press Level3");
 		Assert.Equal (new[] { true, true, false, false, false, false }, Enumerable.Range (1, 6).Select (i => Get ("Level" + i).GetComponent<Button> ().enabled));
@@ -128,7 +128,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J6_LevelWaitsOnItsInstruction () {
+	public void LevelWaitsOnItsInstruction () {
 		Launch ();
 		Do ("press Play", "press Level5", "wait 3");
 		Assert.Equal ("Level#5", Text ("Title"));
@@ -140,7 +140,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J7_TheGameIsOverWhenTheTimeRunsOut () {
+	public void TheGameIsOverWhenTheTimeRunsOut () {
 		Launch ();
 		Do ("press Play", "press Level1", "press Start", "wait 62");
 		Assert.Equal ("01:39", Text ("Timer"));
@@ -151,7 +151,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J8_WinningOpensTheNextLevel () {
+	public void WinningOpensTheNextLevel () {
 		Launch ("isFirstTime=1\ntrackcounter=2\n");
 		Do ("press Play", "press Level2", "press Start", "touch Man Bip01");
 		Assert.True (Get ("Man").GetComponent<Animator> ().parameters["Death"]);
@@ -178,7 +178,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J9_InGameButtons () {
+	public void InGameButtons () {
 		Launch ();
 		Do ("press Play", "press Level1", "press Start", "press Pause");
 		Assert.True (AudioListener.pause && Time.timeScale == 0 && Shown ("PauseScreen") && Said ("ad: sequence 2"));
@@ -195,7 +195,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J10_MessagesFromOtherCode () {
+	public void MessagesFromOtherCode () {
 		Launch ();
 		Do ("press Play", "press Level6", "press Start");
 		GameManager.Instance.notification = true;
@@ -212,14 +212,14 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J11_TheDogStandsAtTheLevelsSpawnPoint () {
+	public void TheDogStandsAtTheLevelsSpawnPoint () {
 		Launch ();
 		Do ("press Play", "press Level3");
 		Assert.Equal (Get ("Spawn3").transform.position.ToString (), Example.dog.transform.position.ToString ());
 	}
 
 	[Fact]
-	public void J12_CriminalsWalkAndTurnAtWalls () {
+	public void CriminalsWalkAndTurnAtWalls () {
 		Launch ();
 		Do ("press Play", "press Level2", "press Start");
 		var man = Get ("Man").transform;
@@ -232,7 +232,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J13_OnLevel3TheMainCriminalWinsAndOthersNotify () {
+	public void OnLevel3TheMainCriminalWinsAndOthersNotify () {
 		Launch ();
 		Do ("press Play", "press Level3", "press Start", "touch ManA Bip01, Wall");
 		Assert.False (Get ("ManA").GetComponent<Animator> ().parameters.ContainsKey ("Death"));
@@ -245,7 +245,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J14_ArmedEnemyShootsInRangeFollowsWaypointsAndDies () {
+	public void ArmedEnemyShootsInRangeFollowsWaypointsAndDies () {
 		Launch ();
 		Do ("press Play", "press Level4", "press Start");
 		new GameObject ("Dead enemy") { tag = "Enemy" };
@@ -280,7 +280,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J15_ZoomSwingsTheScaleForEver () {
+	public void ZoomSwingsTheScaleForEver () {
 		Launch ();
 		var play = Get ("Play").transform;
 		GameManager.Instance.ZoomInOutModifier (play.gameObject, 1, 2, 2, 2);
