@@ -147,10 +147,8 @@ public class EnemyAI : MonoBehaviour {
 		
 		while(isShooting && !isDead)
 		{
-			Quaternion rot = MuzzleParent.rotation;
-			Vector3 pos = MuzzleParent.position;
 			Debug.Log("blaaah");
-			GameObject _flash = (GameObject)Instantiate(MuzzleFlash, pos , rot);
+			Instantiate(MuzzleFlash, MuzzleParent.position, MuzzleParent.rotation);
 			yield return new WaitForSeconds(1f);
 			
 		}
