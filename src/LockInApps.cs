@@ -11,7 +11,7 @@ public class LockInApps : MonoBehaviour {
 			PlayerPrefsX.SetBool ("sms_unlock_remove_ads", false);
 			PlayerPrefsX.SetBool ("Rate_us", false);
 			PlayerPrefs.SetInt ("rating_dialog", 0); 
-			PlayerPrefs.SetInt ("trackcounter", 1);;
+			PlayerPrefs.SetInt ("trackcounter", 1);
 		} 
 	}
 }
