@@ -18,7 +18,7 @@ public class EnemyAI : MonoBehaviour {
 	public float Range;
 	
 	
-	private Animator Enemy;
+	private Animator EnemyAnimator;
 	public Animator BloodHit;
 	public bool isWalking;
 	public Transform[] Waypoint;
@@ -32,14 +32,14 @@ public class EnemyAI : MonoBehaviour {
 	void Awake () 
 	{
 		Player_T = Player.transform;
-		Enemy =  gameObject.GetComponent<Animator>();
+		EnemyAnimator =  gameObject.GetComponent<Animator>();
 	}
 
 	void Start () 
 	{
 		if(isWalking)
 		{
-			Enemy.SetBool("isRunning", true);
+			EnemyAnimator.SetBool("isRunning", true);
 		}
 	
 	}
@@ -50,7 +50,7 @@ public class EnemyAI : MonoBehaviour {
 		
 		if ( Health <= 0 && !isDead )
 		{
-			Enemy.SetTrigger("isDead");
+			EnemyAnimator.SetTrigger("isDead");
 			isDead = true;
 			Destroy(gameObject.GetComponent<Rigidbody>());
 			Destroy (gameObject.GetComponent<CapsuleCollider>());
@@ -58,7 +58,7 @@ public class EnemyAI : MonoBehaviour {
 		}
 		if(isWalking)
 		{
-			Enemy.SetBool("isRunning",true);
+			EnemyAnimator.SetBool("isRunning",true);
 
 		}
 		if((isWalking) && !walkHit)
@@ -74,7 +74,7 @@ public class EnemyAI : MonoBehaviour {
 			if(Distance > Range)
 			{
 				Spotted = false;
-				Enemy.SetBool("inRange", false);
+				EnemyAnimator.SetBool("inRange", false);
 				StopAllCoroutines();
 				isShooting = false;
 				 Debug.Log("coooo");
@@ -90,7 +90,7 @@ public class EnemyAI : MonoBehaviour {
 				Debug.Log("Chalo");
 
 				transform.LookAt (Player_T.position);
-				Enemy.SetBool("inRange", true);
+				EnemyAnimator.SetBool("inRange", true);
 
 				if(!isShooting)
 				{
@@ -110,8 +110,8 @@ public class EnemyAI : MonoBehaviour {
 		if(col.gameObject.tag == "Destination")
 		{
 			isWalking = false;
-			Enemy.SetBool("isWalk",false);
-			Enemy.SetBool("isRunning",false);
+			EnemyAnimator.SetBool("isWalk",false);
+			EnemyAnimator.SetBool("isRunning",false);
 			Debug.Log("Pohacnh gya");
 		}
 		else if(col.gameObject.tag == "Waypoint")
@@ -131,7 +131,7 @@ public class EnemyAI : MonoBehaviour {
 	{
 		if(col.gameObject.tag == "Vehicle")
 		{
-			Enemy.SetBool("isHit", true);
+			EnemyAnimator.SetBool("isHit", true);
 			Health = 0;
 			StartCoroutine(ResetTrigger());
 		}
@@ -170,8 +170,8 @@ public class EnemyAI : MonoBehaviour {
 	IEnumerator ResetTrigger ()
 	{
 		yield return new WaitForSeconds(0.5f);
-		Enemy.SetBool("isHit", false);
-		Enemy.SetBool("isWalkHit",false);
+		EnemyAnimator.SetBool("isHit", false);
+		EnemyAnimator.SetBool("isWalkHit",false);
 		
 		
 		yield return new WaitForSeconds(1.5f);
