@@ -5,7 +5,7 @@ using Soomla.Store;
 public class SoomlaFoo : MonoBehaviour {
 
 	public string[] purchaseIDs;
-	private string s = "<nothing>";
+	private string storeLog = "<nothing>";
 
 	void Start () {
 		Debug.Log ("Initialize Soomla Foo Purchase Items No-"+purchaseIDs.Length);
@@ -20,13 +20,13 @@ public class SoomlaFoo : MonoBehaviour {
 	public void OnMarketPurchaseStarted (PurchasableVirtualItem pvi)
 	{
 		Debug.Log("OnMarketPurchaseStarted: "+pvi.ItemId);
-		s += "OnMarketPurchaseStarted: "+pvi.ItemId;
+		storeLog += "OnMarketPurchaseStarted: "+pvi.ItemId;
 	}
 
 	public void OnItemPurchaseStarted (PurchasableVirtualItem pvi)
 	{
 		Debug.Log("OnItemPurchaseStarted: "+pvi.ItemId);
-		s += "OnItemPurchaseStarted: "+pvi.ItemId;
+		storeLog += "OnItemPurchaseStarted: "+pvi.ItemId;
 	}
 
 	public void OnMarketPurchase (PurchasableVirtualItem pvi, string item, Dictionary<string,string> parameters)
@@ -42,26 +42,26 @@ public class SoomlaFoo : MonoBehaviour {
 			Debug.Log ("Test Purchased Successfully !");
 		}
 
-		s += "OnMarketPurchase: "+pvi.ItemId;
+		storeLog += "OnMarketPurchase: "+pvi.ItemId;
 	}
 
 	public void OnItemPurchased (PurchasableVirtualItem pvi, string item)
 	{
 		Debug.Log("OnItemPurchased: "+pvi.ItemId);
-		s += "OnItemPurchased: "+pvi.ItemId;
+		storeLog += "OnItemPurchased: "+pvi.ItemId;
 	}
 
 	public void OnStoreControllerInitialized()
 	{
 		Debug.Log("OnStoreControllerInitialized");
-		s += "OnStoreControllerInitialized";
+		storeLog += "OnStoreControllerInitialized";
 
 	}
 
 	public void OnUnexpectedErrorInStore(string err)
 	{
 		Debug.Log("OnUnexpectedErrorInStore"+err);
-		s += "OnUnexpectedErrorInStore"+err;
+		storeLog += "OnUnexpectedErrorInStore"+err;
 
 	}
 }
