@@ -54,7 +54,7 @@ public static class Example {
 			else a.SendMessage ("OnTriggerEnter", b.GetComponent<Collider> ());
 			break;
 		case "wait":
-			if (!double.TryParse (words[1], out double seconds)) Console.WriteLine ("no time " + words[1]);
+			if (!double.TryParse (words[1], out double seconds)) { Console.WriteLine ("no time " + words[1]); break; }
 			for (int i = (int)Math.Round (seconds / 0.02); i > 0; i--) Engine.Frame (0.02);
 			break;
 		default:
